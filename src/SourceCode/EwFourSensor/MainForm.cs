@@ -527,6 +527,7 @@ namespace EdgeWrite.FourSensor {
 		private void WordPredict_Click(object sender, EventArgs e) {
 			if (_ew.IsWordEngineStarted) {
 				_ew.StopWordEngine();
+				Invalidate();
 			}
 			else {
 				string filename = "News.vfreq";
