@@ -21,7 +21,7 @@ namespace EdgeWrite.FourSensor {
 		private Recognizer _ew;
 		private PointConnectionStyle _pointConnection;
 		private Point _centerResultAt;
-		private Font _resultFont = new Font(FontFamily.GenericSansSerif, 36);
+		private Font _resultFont = new Font(FontFamily.GenericSansSerif, 20);
 		private Font _smallFont = new Font(FontFamily.GenericSansSerif, 9);
 		private StringFormat _centered = new StringFormat();
 

@@ -72,9 +72,11 @@ namespace EdgeWrite.FourSensor {
 					order = _freqs[b].CompareTo(_freqs[a]);
 				return order != 0 ? order : a.CompareTo(b);
 			});
-			_predictions.Clear();
+			// A new list, so that the window can paint the last one while this runs.
+			List<string> predictions = new List<string>();
 			for (int i = 0; i < candidates.Count && i < MaxPredictions; i++)
-				_predictions.Add(_words[candidates[i]]);
+				predictions.Add(_words[candidates[i]]);
+			_predictions = predictions;
 		}
 
 		private int Trigram(int id) {
