@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
 using Xunit;
@@ -71,7 +73,16 @@ namespace EdgeWrite.FourSensor.Tests {
 		[Fact]
 		public void WritingLogsLettersKeysAndNothingForUnknownStrokes() {
 			Write(0x841, 0x84, 0x12, 0x42, 0x81);
-			Assert.Equal(new[] {"0x841 l", "0x84 space", "0x12 backspace", "0x42 enter", "0x81 "}, Logged());
+			foreach (int corner in new[] {1, 2, 1, 2, 1, 2, 1, 2, 4}) // more corners than the sequence holds
+				Report(corner, 1);
+			using (Bitmap plane = new Bitmap(300, 300))
+			using (Graphics g = Graphics.FromImage(plane)) {
+				PaintEventArgs e = new PaintEventArgs(g, new Rectangle(0, 0, 300, 300));
+				Assert.True(Task.Run(() => Call("MainForm_Paint", null, e)).Wait(5000), "painting the stroke hangs");
+			}
+			Call("Segment");
+			Assert.Equal(new[] {"0x841 l", "0x84 space", "0x12 backspace", "0x42 enter", "0x81 ", "0x21212121 "},
+			             Logged());
 		}
 
 		[Fact]

@@ -100,7 +100,8 @@ namespace EdgeWrite.FourSensor {
 		}
 
 		public void AddCorner(EwRegion corner) {
-			_sequence |= (int)corner << 4 * _numCorners;
+			if (_numCorners < 8) // an int holds eight corners
+				_sequence |= (int)corner << 4 * _numCorners;
 			_numCorners++;
 			_lastCorner = corner;
 		}

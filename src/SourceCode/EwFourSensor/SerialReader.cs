@@ -80,6 +80,9 @@ namespace EdgeWrite.FourSensor {
 				catch (TimeoutException) {
 					continue;
 				}
+				catch (Exception ex) when (ex is IOException || ex is InvalidOperationException) {
+					break; // the device was unplugged
+				}
 				if (data < 0)
 					break; // the line is gone
 				SerialReadEventHandler handler = SerialReadEvent;
