@@ -81,7 +81,7 @@ namespace EdgeWrite.FourSensor {
 			_ew.Painter.PointConnection = Painter.PointConnectionStyle.BetweenRegions;
 			// Since GUI doesn't specify exact corners, turn off alts completion.
 			_ew.UseContextToComplete = false;
-			_timer = new System.Threading.Timer(new TimerCallback(OnTimer), this, -1, -1);
+			_timer = new System.Threading.Timer(new TimerCallback(OnTimer), this, Timeout.Infinite, Timeout.Infinite);
 			_timeFactor = 1.5;
 			_lastTime = -1;
 
