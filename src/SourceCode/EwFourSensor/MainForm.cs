@@ -13,7 +13,7 @@ namespace EdgeWrite.FourSensor {
 		// Minimum timeout between segmentations in milliseconds.
 		private const int MinTime = 200;
 		private const int MaxInterval = 2000;
-		private const int One125Time = 250;
+		private const int LockedWordsTime = 250;
 		private const int OneCornerTime = 350;
 		private const int LockTouches = 25;
 		private const int CycleTouches = 35;
@@ -456,7 +456,7 @@ namespace EdgeWrite.FourSensor {
 
 			int interval;
 			if (_ew.IsWordEngineStarted && _ew.AreWordsLocked) {
-				interval = (int)(One125Time*_timeFactor);
+				interval = (int)(LockedWordsTime*_timeFactor);
 			}
 			else if (_uniqueTouches <= 1) {
 				interval = (int)(OneCornerTime*_timeFactor);
