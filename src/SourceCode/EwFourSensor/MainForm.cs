@@ -533,10 +533,10 @@ namespace EdgeWrite.FourSensor {
 				string filename = "News.vfreq";
 				if (OpenFileHelper("Open Vocabulary File",
 				                   "Vocabulary File (*.vfreq)|*.vfreq", ref filename) == DialogResult.OK) {
-					string filename2 = "News.id3gram";
+					string trigramFilename = "News.id3gram";
 					if (OpenFileHelper("Open Trigram File",
-					                   "Trigram File (*.id3gram)|*.id3gram", ref filename2) == DialogResult.OK) {
-						string filename3 = string.Empty;
+					                   "Trigram File (*.id3gram)|*.id3gram", ref trigramFilename) == DialogResult.OK) {
+						string userFilename = string.Empty;
 						// Move on to user vocabulary if dialog box provided.
 						DialogResult res = MessageBox.Show(this,
 						                                   "Would you like to provide an optional user vocabulary file (*.ufreq)?",
@@ -545,10 +545,10 @@ namespace EdgeWrite.FourSensor {
 						                                   MessageBoxIcon.Question);
 						if (res == DialogResult.Yes) {
 							OpenFileHelper("Open User Vocabulary File",
-							               "User Vocabulary File (*.ufreq)|*.ufreq", ref filename3);
+							               "User Vocabulary File (*.ufreq)|*.ufreq", ref userFilename);
 						}
 						if (res != DialogResult.Cancel) {
-							_ew.StartWordEngine(filename, filename2, filename3, true);
+							_ew.StartWordEngine(filename, trigramFilename, userFilename, true);
 						}
 					}
 				}
