@@ -63,7 +63,7 @@ namespace EdgeWrite.FourSensor {
 		/// </summary>
 		private void DrawStroke(Graphics g, Rectangle square, int sequence) {
 			Point last = Point.Empty;
-			for (int i = 0; i < 8 && (sequence >> 4 * i & 0xF) != 0; i++) {
+			for (int i = 0; i < Recognizer.MaxCorners && (sequence >> 4 * i & 0xF) != 0; i++) {
 				EwRegion corner = (EwRegion)(sequence >> 4 * i & 0xF);
 				Point p = new Point((corner & (EwRegion.TopRight | EwRegion.BottomRight)) != 0 ? square.Right : square.Left,
 				                    (corner & EwRegion.Bottom) != 0 ? square.Bottom : square.Top);

@@ -14,6 +14,7 @@ namespace EdgeWrite.FourSensor {
 
 		internal const int ShiftStroke = 0x28;
 		internal const int PunctStroke = 0x48;
+		internal const int MaxCorners = 8; // an int holds eight corners
 
 		internal static readonly Dictionary<int, string> Letters = new Dictionary<int, string> {
 			{0x824, "a"}, {0x4841, "b"}, {0x8412, "c"}, {0x2842, "d"}, {0x84128, "e"}, {0x412, "f"},
@@ -100,7 +101,7 @@ namespace EdgeWrite.FourSensor {
 		}
 
 		public void AddCorner(EwRegion corner) {
-			if (_numCorners < 8) // an int holds eight corners
+			if (_numCorners < MaxCorners)
 				_sequence |= (int)corner << 4 * _numCorners;
 			_numCorners++;
 			_lastCorner = corner;
